@@ -185,10 +185,9 @@ namespace NiX
                 // stale.
                 foreach (Drive drive in ListDrives(allDisks)) driveBox.Items.Add(drive);
             }
-            catch (Exception ex) { status.Text = "Couldn't list the drives: " + ex.Message; }
+            catch (Exception ex) { status.Text = "Couldn't list the drives: " + ex.Message; return; }
 
-            // The first stick is preselected. If listing failed, the error text is replaced by the
-            // "no stick" message.
+            // The first stick is preselected. If listing failed, the error text stays.
             if (driveBox.Items.Count > 0) { driveBox.SelectedIndex = 0; status.Text = "Ready."; }
             else status.Text = "No USB stick found. Plug one in and press Refresh.";
         }
@@ -445,7 +444,7 @@ namespace NiX
         // Raw disk reads and writes must be whole sectors: pad with zeros to a multiple of 4096 bytes.
         static int Pad(byte[] buf, int n)
         {
-            // This rounds up to the next multiple of 4096. For example, 5000 becomes 8192 and 3696
+            // This rounds up to the next multiple of 4096. For example, 5000 becomes 8192 and 3192
             // bytes are zeroed, while 4096 stays 4096 and nothing is cleared.
             int padded = (n + 4095) / 4096 * 4096;
             Array.Clear(buf, n, padded - n);
